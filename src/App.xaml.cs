@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace TeldaLor
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -2,7 +2,7 @@
  * Receives phone-line events from the desktop integration adapter through the INotification
  * callbacks and turns them into call toasts, spoken prompts and tray icon changes. Each call event
  * wraps its work in an Action that runs directly when the caller is on the application
- * dispatcher's thread and is otherwise passed to Dispatcher.CurrentDispatcher. Inside that Action,
+ * dispatcher's thread and is otherwise invoked on the application dispatcher. Inside that Action,
  * the call's toast is looked up by ConnectionID in the WindowCallToast singleton and either
  * updated in place or created. Spoken text is queued to the thread pool through
  * ACAUtility.PromptHigh, and names or numbers that parse as numbers are spelled one character at a
@@ -83,7 +83,7 @@ namespace TeldaLor
             {
                 if (!System.Windows.Application.Current.Dispatcher.CheckAccess())
                 {
-                    System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke
+                    Application.Current.Dispatcher.Invoke
                         (System.Windows.Threading.DispatcherPriority.Normal,
                             (Action)(() =>
                             {
@@ -119,7 +119,7 @@ namespace TeldaLor
 
                 if (!System.Windows.Application.Current.Dispatcher.CheckAccess())
                 {
-                    System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke
+                    Application.Current.Dispatcher.Invoke
                         (System.Windows.Threading.DispatcherPriority.Normal,
                             (Action)(() =>
                             {
@@ -183,16 +183,19 @@ namespace TeldaLor
                             }
                         }
 
-                        call.sessionData.direction = CallDirection.INCOMING;
                         call.sessionData.callId = id;
                         call.sessionData.address = number;
-                        // The held flag is derived from whether retrieving the call is permitted.
-                        call.sessionData.held = operationsPermitted.retrieveCall;
-                        // Answer and ignore buttons are shown and hold is hidden, so a toast
-                        // reverted by a late incoming event offers answer again.
-                        call.sessionData.answerbuttonvisibility = System.Windows.Visibility.Visible;
-                        call.sessionData.ignorebuttonvisibility = System.Windows.Visibility.Visible;
-                        call.sessionData.holdbuttonvisibility = System.Windows.Visibility.Hidden;
+                        // A connected toast (its ignore button already reads "drop") keeps its
+                        // direction, held flag and buttons when the late incoming event arrives.
+                        if (call.sessionData.ignorebuttontooltip != "drop")
+                        {
+                            call.sessionData.direction = CallDirection.INCOMING;
+                            // The held flag is derived from whether retrieving the call is permitted.
+                            call.sessionData.held = operationsPermitted.retrieveCall;
+                            call.sessionData.answerbuttonvisibility = System.Windows.Visibility.Visible;
+                            call.sessionData.ignorebuttonvisibility = System.Windows.Visibility.Visible;
+                            call.sessionData.holdbuttonvisibility = System.Windows.Visibility.Hidden;
+                        }
                         call.sessionData.address = number;
                         call.UpdateSession(call.sessionData);
 
@@ -303,11 +306,10 @@ namespace TeldaLor
                     }
                 } );
             // Same dispatch pattern as every call handler here: run inline when already on the
-            // application dispatcher's thread, otherwise Invoke on the dispatcher of the calling
-            // thread.
+            // application dispatcher's thread, otherwise Invoke on the application dispatcher.
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else
@@ -498,7 +500,7 @@ namespace TeldaLor
             });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else
@@ -612,7 +614,7 @@ namespace TeldaLor
             });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else
@@ -696,7 +698,7 @@ namespace TeldaLor
             });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else
@@ -764,7 +766,7 @@ namespace TeldaLor
             {
                 if (!Application.Current.Dispatcher.CheckAccess())
                 {
-                    System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                    Application.Current.Dispatcher.Invoke(
                         System.Windows.Threading.DispatcherPriority.Normal, act);
                 }
                 else
@@ -820,7 +822,7 @@ namespace TeldaLor
                 });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else
@@ -866,7 +868,7 @@ namespace TeldaLor
                 });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else
@@ -899,7 +901,7 @@ namespace TeldaLor
                 });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else
@@ -1117,12 +1119,17 @@ namespace TeldaLor
                     Notify(ACAUtility.ResourceStrings["String_User_Logged_Out"].ToString(), "SystemNotifications");
                 }
 
-                // Blocks the calling thread for 2.5 seconds before the main window logs out. All
-                // exceptions, including those from logging out, are swallowed.
+                // Blocks the calling thread for 2.5 seconds before the main window logs out.
+                // Exceptions, including those from logging out, are logged and not rethrown.
                 Thread.Sleep(2500);
                 MainWindow.Instance.UserLoggedOut();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MainWindow.Instance.TeldaLorLogger.LogError("UserLoggedOut",
+                    "Exception occured while logging out.",
+                    new object[] { "INNEREXCEPTION : " + ex.InnerException, "STACKTRACE : " + ex.StackTrace });
+            }
         }
 
         public void ConferenceParticipantMuted(DesktopIntegration.Adapter.Conferencce conference, bool isMuteOn)
@@ -1132,13 +1139,13 @@ namespace TeldaLor
 
         /// <summary>
         /// Static so any code can add a text-only notification to the call toast window. It uses
-        /// the same inline-or-CurrentDispatcher dispatch as the call handlers.
+        /// the same inline-or-Invoke dispatch as the call handlers.
         /// </summary>
         public static void ShowNotificationToast(string sData)
         {
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher
+                Application.Current.Dispatcher
                     .Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                         (Action)(() =>
                         {
@@ -1289,7 +1296,7 @@ namespace TeldaLor
             });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(
+                Application.Current.Dispatcher.Invoke(
                     System.Windows.Threading.DispatcherPriority.Normal, act);
             }
             else

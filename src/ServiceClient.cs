@@ -165,14 +165,14 @@ namespace TeldaLor
                         }
                         else
                         {
-                            string animatorName = string.Empty;
+                            string callerName = string.Empty;
                             if (!string.IsNullOrEmpty(number))
                             {
-                                animatorName = GetContactNameByNumber(number);
+                                callerName = GetContactNameByNumber(number);
                             }
-                            if (!string.IsNullOrEmpty(animatorName))
+                            if (!string.IsNullOrEmpty(callerName))
                             {
-                                call.sessionData.name = animatorName;
+                                call.sessionData.name = callerName;
                             }
                             else
                             {
@@ -206,12 +206,12 @@ namespace TeldaLor
                         // callingPartyName is only the fallback, which is the opposite precedence
                         // to the existing-toast branch above.
                         CallSessionData callSessionData = new CallSessionData();
-                        string animatorName = string.Empty;
+                        string callerName = string.Empty;
                         if (!string.IsNullOrEmpty(number))
-                            animatorName = GetContactNameByNumber(number);
-                        if (!string.IsNullOrEmpty(animatorName))
+                            callerName = GetContactNameByNumber(number);
+                        if (!string.IsNullOrEmpty(callerName))
                         {
-                            callSessionData.name = animatorName;
+                            callSessionData.name = callerName;
                         }
                         else
                         {
@@ -395,10 +395,10 @@ namespace TeldaLor
                     call.UpdateSession(call.sessionData);
 
                     // Builds the party text for the answered prompt. Numeric names or addresses
-                    // become space-separated spoken digits, so ss then starts with a space;
-                    // otherwise the text is used as is. With neither name nor address, ss stays
-                    // empty.
-                    string ss = string.Empty;
+                    // become space-separated spoken digits, so speakstring then starts with a
+                    // space; otherwise the text is used as is. With neither name nor address,
+                    // speakstring stays empty.
+                    string speakstring = string.Empty;
                     if (!string.IsNullOrEmpty(call.sessionData.name))
                     {
                         try
@@ -406,11 +406,11 @@ namespace TeldaLor
                             double.Parse(call.sessionData.name);
                             foreach (char c in call.sessionData.name)
 
-                                ss = string.Concat(ss, " ", ACAUtility.GetTranslatedNumber(c.ToString()));
+                                speakstring = string.Concat(speakstring, " ", ACAUtility.GetTranslatedNumber(c.ToString()));
                         }
                         catch
                         {
-                            ss = call.sessionData.name;
+                            speakstring = call.sessionData.name;
                         }
                     }
                     else if (!string.IsNullOrEmpty(call.sessionData.address))
@@ -420,11 +420,11 @@ namespace TeldaLor
                             double.Parse(call.sessionData.address);
                             foreach (char c in call.sessionData.address)
 
-                                ss = string.Concat(ss, " ", ACAUtility.GetTranslatedNumber(c.ToString()));
+                                speakstring = string.Concat(speakstring, " ", ACAUtility.GetTranslatedNumber(c.ToString()));
                         }
                         catch
                         {
-                            ss = call.sessionData.address;
+                            speakstring = call.sessionData.address;
                         }
                     }
 
@@ -432,11 +432,11 @@ namespace TeldaLor
                     // outgoing "answered" wording. The party text fills the format placeholder.
                     if (call.sessionData.direction == CallDirection.INCOMING)
                     {
-                        System.Threading.ThreadPool.QueueUserWorkItem(ACAUtility.PromptHigh, new MessageTTS(string.Format(ACAUtility.ResourceStrings["String_IncomingCall_Answered"].ToString(), ss), "Answered"));
+                        System.Threading.ThreadPool.QueueUserWorkItem(ACAUtility.PromptHigh, new MessageTTS(string.Format(ACAUtility.ResourceStrings["String_IncomingCall_Answered"].ToString(), speakstring), "Answered"));
                     }
                     else
                     {
-                        System.Threading.ThreadPool.QueueUserWorkItem(ACAUtility.PromptHigh, new MessageTTS(string.Format(ACAUtility.ResourceStrings["String_OutgoingCall_Answered"].ToString(), ss), "Answered"));
+                        System.Threading.ThreadPool.QueueUserWorkItem(ACAUtility.PromptHigh, new MessageTTS(string.Format(ACAUtility.ResourceStrings["String_OutgoingCall_Answered"].ToString(), speakstring), "Answered"));
                     }
                 }
                 else

@@ -609,8 +609,7 @@ namespace TeldaLor
                 windowCall.Show();
                 Console.WriteLine("outgoing " + calledNumber);
 
-                bool Bool = Settings.Default.ScreenPopBrowserEnabled;
-                Console.WriteLine(Bool.ToString() + Settings.Default.PoponOutdial.ToString());
+                Console.WriteLine(Settings.Default.ScreenPopBrowserEnabled.ToString() + Settings.Default.PoponOutdial.ToString());
             });
             if (!Application.Current.Dispatcher.CheckAccess())
             {
@@ -719,8 +718,7 @@ namespace TeldaLor
         /// </summary>
         public void FailedCall(string number, ConnectionID id, string failingPartyName, CallControlServices operationsPermitted)
         {
-            Action act;
-            act = new Action(() =>
+            Action act = new Action(() =>
             {
                 WindowCallToast window = WindowCallToast.Instance;
                 CallSessionData callSessionData = new CallSessionData();
